@@ -242,6 +242,40 @@ namespace NationalInstruments.DAQmx.SystemDesigner.SctWindow
         }
 
         /// <summary>
+        /// Each expander's header becomes its group header followed by the 1-based rows of its
+        /// grid that are in view, "Module 1 (rows 3-10 of 24)". A grid with no row in view, such
+        /// as one scrolled away or collapsed, shows its plain group header.
+        /// </summary>
+        private void UpdateExpanderVisibleRowsLabel()
+        {
+            for (var i = 0; i < _dataGrids.Count; ++i)
+            {
+                var dataGrid = _dataGrids[i];
+                if (!_dataGridExpanders.TryGetValue(dataGrid, out var expander))
+                    continue;
+                var groupHeader = _groupHeaders != null && i < _groupHeaders.Count ?
+                    _groupHeaders[i] :
+                    string.Empty;
+                var firstVisibleRow = 0;
+                var lastVisibleRow = 0;
+                for (var rowIndex = 0; rowIndex < dataGrid.Items.Count; ++rowIndex)
+                {
+                    if (!(dataGrid.ItemContainerGenerator.ContainerFromIndex(rowIndex) is DataGridRow row) || !row.IsVisible)
+                        continue;
+                    var rowBounds = row.TransformToAncestor(DataScrollViewer).TransformBounds(new Rect(row.RenderSize));
+                    if (rowBounds.Bottom <= 0 || rowBounds.Top >= DataScrollViewer.ViewportHeight)
+                        continue;
+                    if (firstVisibleRow == 0)
+                        firstVisibleRow = rowIndex + 1;
+                    lastVisibleRow = rowIndex + 1;
+                }
+                expander.Header = firstVisibleRow == 0 ?
+                    groupHeader :
+                    string.Format("{0} (rows {1}-{2} of {3})", groupHeader, firstVisibleRow, lastVisibleRow, dataGrid.Items.Count);
+            }
+        }
+
+        /// <summary>
         /// A grid that loses its selection reports SelectedIndex -1 and returns early here. This
         /// keeps the clearing below from cascading.
         /// </summary>

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Media;
 
 namespace NationalInstruments.DAQmx.SystemDesigner.SctWindow
 {
@@ -93,6 +94,27 @@ namespace NationalInstruments.DAQmx.SystemDesigner.SctWindow
         }
 
         #endregion Public Methods
+
+        #region Private Methods
+
+        /// <summary>
+        /// Rows whose index is in the highlight set get a light background unlike the selection
+        /// colour; every other row gets its default background back.
+        /// </summary>
+        private void HighlightItems()
+        {
+            for (var i = 0; i < Items.Count; ++i)
+            {
+                if (!(ItemContainerGenerator.ContainerFromIndex(i) is DataGridRow row))
+                    continue;
+                if (_highlightIndexes != null && _highlightIndexes.Contains(i))
+                    row.Background = Brushes.LightYellow;
+                else
+                    row.ClearValue(BackgroundProperty);
+            }
+        }
+
+        #endregion Private Methods
 
         #region EventHandlers
 
