@@ -190,13 +190,18 @@ namespace NationalInstruments.DAQmx.SystemDesigner.SctWindow
             var dataGrid = (DataGrid)sender;
             var editedItem = e.EditingElement.DataContext;
 
-            // A single-row edit is reported right away. Multi-row edits are reported per row by
+            // A committed single-row edit is reported once the commit has written the value to
+            // the item; a cancelled one is not. Multi-row edits are reported per row by
             // ExecuteBulkEdit.
             if (dataGrid.SelectedItems.Count < 2)
             {
                 _bulkEditArgs = null;
-                OnDataUpdate?.Invoke(this, new DataGridItemChangedEventArgs(dataGrid, editedItem));
-                RefreshItem(editedItem);
+                if (_editCommitted)
+                    Dispatcher.InvokeAsync(() =>
+                    {
+                        OnDataUpdate?.Invoke(this, new DataGridItemChangedEventArgs(dataGrid, editedItem));
+                        RefreshItem(editedItem);
+                    });
             }
             else
             {
