@@ -298,17 +298,12 @@ namespace NationalInstruments.DAQmx.SystemDesigner.SctWindow
             }
         }
 
-        //
-        // Summary:
-        //     Handles the mouse wheel on a data grid and passes it on to the parent element,
-        //     so that a window holding several grids scrolls as a whole.
-        //
-        // Parameters:
-        //    sender:
-        //      The original object that fired the event.
-        //
-        //    e:
-        //      The event arguments of the data grid mouse wheel event.
+        /// <summary>
+        /// Handles the mouse wheel on a data grid and passes it on to the parent element, so that
+        /// a window holding several grids scrolls as a whole.
+        /// </summary>
+        /// <param name="sender">The original object that fired the event.</param>
+        /// <param name="e">The event arguments of the data grid mouse wheel event.</param>
         private void DataGrid_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
             // Marking the event handled stops the grid's own ScrollViewer from consuming the
