@@ -148,8 +148,7 @@ namespace NationalInstruments.DAQmx.SystemDesigner.SctWindow
                 var dataType = currentValue.GetType();
                 if (customColumnStrategies.ContainsKey(dataType))
                 {
-                    var copyStrategy = customColumnStrategies[dataType];
-                    copyStrategy.CopyValue(currentValue, editedValue);
+                    customColumnStrategies[dataType].CopyValue(currentValue, editedValue);
                 }
                 else
                 {
